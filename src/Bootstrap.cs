@@ -1,0 +1,24 @@
+using UnityEngine;
+
+// This is the game entry point
+public class Bootstrap : MonoBehaviour
+{
+    public GeneralData generalData;
+    public DebugData debugData;
+    public CameraAspect cameraAspect;
+    public CameraShake cameraShake;
+    public PlayerAspect playerAspect;
+    public Transform spawnTriggerRoot;
+    public TriggerZone[] backgroundZoneTriggers;
+    public TriggerZone levelEndTrigger;
+
+    /// <summary>
+    /// Awake only builds the state; the per-frame loop is driven by LateBootstrap.
+    /// </summary>
+    public GUI gui;
+
+    void Awake()
+    {
+        GameLoop.Initialize(this);
+    }
+}

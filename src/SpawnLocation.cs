@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component for spawn positions.
+/// </summary>
+public class SpawnLocation : MonoBehaviour
+{
+}
