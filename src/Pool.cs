@@ -9,6 +9,27 @@ public partial class Pool<T> where T : Component, IResetable
     public List<T> free;
     public List<T> used;
 
+    public void Initialize(int count, T prefab, Transform groupParent)
+    {
+        this.prefab = prefab;
+        this.groupParent = groupParent;
+
+        free = new List<T>(count);
+        used = new List<T>(count);
+
+        for (int index = 0; index < count; index++) {
+            SpawnNewItem();
+        }
+    }
+
+    // Adds a reset (inactive) copy of the prefab to the free list.
+    public void SpawnNewItem()
+    {
+        T item = Object.Instantiate(prefab, groupParent);
+        item.Reset();
+        free.Add(item);
+    }
+
     public T GetFree()
     {
         T item = null;
