@@ -83,7 +83,7 @@ namespace UnityEngine
         static List<T> Active<T>()
         {
             List<T> found = new List<T>();
-            foreach (GameObject item in objects.ToArray()) {
+            foreach (GameObject item in objects) {
                 if (!item.activeInHierarchy) continue;
 
                 foreach (Component component in item.components) {
