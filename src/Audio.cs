@@ -64,6 +64,11 @@ public static class Audio
         // Re-entering the current zone must not restart the fade or call Play again.
         if (zoneIndex == state.backgroundZoneIndex)  return;
 
+        // A track still fading out from an earlier change is stopped, as it is no longer tracked.
+        if (state.lastBackgroundZoneIndex >= 0 && state.lastBackgroundZoneIndex != zoneIndex) {
+            state.backgroundSources[state.lastBackgroundZoneIndex].Pause();
+        }
+
         state.zoneChangeTime = Time.fixedTime;
         state.lastBackgroundZoneIndex = state.backgroundZoneIndex;
         state.backgroundZoneIndex = zoneIndex;

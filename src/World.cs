@@ -171,6 +171,10 @@ public static class World
 
                         state.activeEnemyWaves.Add(waveState);
                     }
+
+                    // One player contact spawns the entries once; further events in this step are
+                    // skipped.
+                    break;
                 }
             }
 

@@ -42,6 +42,10 @@ public class WorldTests : SceneTest
     [Fact]
     public void TheSpawnTriggerSpawnsItsEntriesOnce()
     {
+        // A second collider under the player enters in the same step.
+        GameObject hand = new GameObject("Hand");
+        hand.transform.parent = State.player.aspect.transform;
+        hand.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
         Walk(1, 0, 50);
 
         Assert.Collection(State.world.activeEnemyWaves,
