@@ -20,7 +20,7 @@ public static class World
         state.redEnemyPool = InitializeEnemyPool(generalData.redEnemyPrefab, dynamicObjectsParent);
         state.greenEnemyPool = InitializeEnemyPool(generalData.greenEnemyPrefab, dynamicObjectsParent);
         // Each colour has its own pool of 100 enemies.
-        state.blueEnemPool = InitializeEnemyPool(generalData.blueEnemyPrefab, dynamicObjectsParent);
+        state.blueEnemyPool = InitializeEnemyPool(generalData.blueEnemyPrefab, dynamicObjectsParent);
 
         state.activeEnemyWaves = new List<WaveState>(6);
     }
@@ -222,7 +222,7 @@ public static class World
             case MagicColor.Green:
                 return state.greenEnemyPool;
             case MagicColor.Blue:
-                return state.blueEnemPool;
+                return state.blueEnemyPool;
         }
 
         return null;

@@ -19,7 +19,7 @@ public struct WorldState
 
     public Pool<EnemyAspect> redEnemyPool;
     public Pool<EnemyAspect> greenEnemyPool;
-    public Pool<EnemyAspect> blueEnemPool;
+    public Pool<EnemyAspect> blueEnemyPool;
 
     public List<WaveState> activeEnemyWaves;
 }

@@ -11,7 +11,7 @@ public class StartTests : SceneTest
         Assert.Equal(20, State.projectilePool.free.Count);
         Assert.All(dynamicObjects.GetComponentsInChildren<ProjectileAspect>(true), item => Assert.False(item.gameObject.activeSelf));
         Assert.All(dynamicObjects.GetComponentsInChildren<EnemyAspect>(true), item => Assert.False(item.gameObject.activeSelf));
-        foreach (Pool<EnemyAspect> pool in new[] { State.world.redEnemyPool, State.world.greenEnemyPool, State.world.blueEnemPool }) {
+        foreach (Pool<EnemyAspect> pool in new[] { State.world.redEnemyPool, State.world.greenEnemyPool, State.world.blueEnemyPool }) {
             Assert.Equal(100, pool.free.Count);
             Assert.All(pool.free, item => Assert.True(item.transform.IsChildOf(dynamicObjects)));
         }
