@@ -100,21 +100,21 @@ public static class World
             float elapsedTime = Time.fixedTime - wave.spawnTime;
 
             for (int index = 0; index < wave.enemies.Count; index++) {
-                WaveEnemyState leader = wave.enemies[index];
+                WaveEnemyState enemy = wave.enemies[index];
 
                 // Negative phases delay later enemies; an enemy stays hidden until its offset
                 // reaches 0.
-                float forwardOffset = translationSpeed * elapsedTime + leader.phase;
+                float forwardOffset = translationSpeed * elapsedTime + enemy.phase;
 
                 Vector2 forwardMove = forwardOffset * wave.moveDirection;
                 Vector2 tangentMove = waveAmplitude * Mathf.Sin(forwardOffset * waveFrequency) * tangent;
 
-                leader.aspect.gameObject.SetActive(forwardOffset >= 0);
-                leader.aspect.rigidbody.MovePosition(wave.startPosition + forwardMove + tangentMove);
+                enemy.aspect.gameObject.SetActive(forwardOffset >= 0);
+                enemy.aspect.rigidbody.MovePosition(wave.startPosition + forwardMove + tangentMove);
 
                 // WaveEnemyState is a struct, so the changed copy must be written back; the same
                 // applies to the wave below.
-                wave.enemies[index] = leader;
+                wave.enemies[index] = enemy;
             }
 
             state.activeEnemyWaves[waveIndex] = wave;
