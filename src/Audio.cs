@@ -78,10 +78,9 @@ public static class Audio
 
     public static void FixedUpdate(ref AudioState state)
     {
-        // Fade window: slightly past the longer follow time so the last step reaches lerpT of at
-        // least 1 and the old track gets paused. The 3.0 literal must stay at least
-        // TimeToFollowWhenForward.
-        if (Time.fixedTime <= state.zoneChangeTime + 3.0f + Time.fixedDeltaTime) {
+        // Fade window: one step past the longer follow time so the last step reaches lerpT of at
+        // least 1 and the old track gets paused.
+        if (Time.fixedTime <= state.zoneChangeTime + TimeToFollowWhenForward + Time.fixedDeltaTime) {
             float timeToFollow;
             if (state.backgroundZoneIndex > state.lastBackgroundZoneIndex) {
                 timeToFollow = TimeToFollowWhenForward;
