@@ -100,11 +100,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.components.Find(type.IsInstanceOfType);
-        }
-
         public T GetComponentInParent<T>()
         {
             for (Transform node = transform; node != null; node = node.parent) {
