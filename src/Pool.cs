@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class Pool<T> where T : Component, IResetable
+public class Pool<T> where T : Component, IResetable
 {
     public T prefab;
     public Transform groupParent;
@@ -32,15 +32,13 @@ public partial class Pool<T> where T : Component, IResetable
 
     public T GetFree()
     {
-        T item = null;
-
         // An empty free list grows the pool, so GetFree does not run out.
         if (free.Count == 0) {
             SpawnNewItem();
         }
 
         int index = free.Count - 1;
-        item = free[index];
+        T item = free[index];
 
         free.RemoveAt(index);
         used.Add(item);
