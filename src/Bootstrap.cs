@@ -11,12 +11,11 @@ public class Bootstrap : MonoBehaviour
     public Transform spawnTriggerRoot;
     public TriggerZone[] backgroundZoneTriggers;
     public TriggerZone levelEndTrigger;
+    public GUI gui;
 
     /// <summary>
     /// Awake only builds the state; the per-frame loop is driven by LateBootstrap.
     /// </summary>
-    public GUI gui;
-
     void Awake()
     {
         GameLoop.Initialize(this);
